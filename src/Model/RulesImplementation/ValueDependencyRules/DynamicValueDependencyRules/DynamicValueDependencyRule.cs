@@ -1,0 +1,95 @@
+using System.Xml;
+using CalraVia.Core.Exceptions;
+using CalraVia.Core.Validation.ProjectsValidity;
+using CalraVia.SVM.Localization;
+using CalraVia.SVM.Model.RulesImplementation.ValueDependencyRules;
+using CalraVia.SVM.Utility;
+using System.Collections.Generic;
+
+namespace CalraVia.SVM.Model.RulesImplementation.ValueDependencyRules.DynamicValueDependencyRules
+{
+    /// <summary>
+    /// A dynamic value rule that always uses the dependency comparison.
+    /// </summary>
+    internal class DynamicValueDependencyRule : DynamicValueRule
+    {
+        internal DynamicValueDependencyRule(XmlNode n) : base(n, RuleType.DynamicValueDependency, DynamicValueRuleType.DynamicValueDependency)
+        {
+        }
+
+        internal DynamicValueDependencyRule(XmlNode n, string masterLeaf, string slaveLeaf, RuleType rType) : base(n, rType, DynamicValueRuleType.DynamicValueDependency, masterLeaf, slaveLeaf)
+        {
+        }
+    }
+
+    /// <summary>
+    /// Checks configured addresses against the interface list, using the fixed subnode names
+    /// "interfacesLeaf" and "addressesLeaf".
+    /// </summary>
+    internal sealed class DynamicValueDependencyForAddressesRule : DynamicValueDependencyRule
+    {
+        private const string _slaveLeaf = "addressesLeaf";
+        private const string _masterLeaf = "interfacesLeaf";
+
+        internal DynamicValueDependencyForAddressesRule(XmlNode n)
+            :
+            base(n, _masterLeaf, _slaveLeaf, RuleType.DynamicValueDependencyForAddresses)
+        {
+        }
+
+        #region IRules Members
+
+        /// <summary>
+        /// Validate the comparison between two values
+        /// </summary>
+        internal override ProjectValidity Validate(XmlDocument doc, System.Collections.Hashtable htLeafDescription)
+        {
+            var pv = new ProjectValidity();
+
+            var interfaces = SVMUtility.RetrieveValues(doc, _source);
+            // Only address values that contain "#" are kept by this filter. The meaning of the two
+            // boolean flags is defined in SVMUtility.
+            var addressesConfiguredOnBus = SVMUtility.RetrieveValues(doc, _target, SVMUtility.DynamicValidationInfosFilterType.CheckStringPresence, "#", true, false);
+
+            List<DynamicValidationInfos> result = null;
+            // The constructor fixes the type to dependency, so only the except branch is reached
+            // from this class.
+            switch (dynamicValueRuleType)
+            {
+                case DynamicValueRuleType.DynamicValueConflict:
+                    result = DynamicValidationInfos.CompareList(interfaces, addressesConfiguredOnBus, false);
+                    break;
+                case DynamicValueRuleType.DynamicValueDependency:
+                    // The except branch reports each address whose value matches no interface
+                    // value. For example, interfaces {A,B} and addresses {A,C} report C.
+                    result = DynamicValidationInfos.CompareList(interfaces, addressesConfiguredOnBus, true);
+                    break;
+            }
+
+            // The whole interface list is placed in every message as its third argument.
+            var interfacesToDescription = SVMUtility.GetListDescription(interfaces);
+
+            if (result != null)
+            {
+                foreach (var vi in result)
+                {
+                    var tt = GetWrongLeaf(_target);
+                    var vui = new ValidityItem();
+                    vui.Severity = GetSeverity();
+                    var args = new string[] { vi.Value, GetLeafDescription(htLeafDescription, tt), interfacesToDescription };
+                    vui.ItemValidityDescription = GetErrorMessage(args);
+                    vui.DataSource = GetWrongLeafDataSource(_target);
+                    vui.RelativeLeaf = GetWrongLeafLeaf(_target);
+                    vui.ItemId = vi.Id;
+                    vui.Leaf = GetWrongLeaf(_target);
+                    vui.AbsolutePath = vi.XPath;
+                    pv.Add(vui);
+                }
+            }
+
+            return pv;
+        }
+
+        #endregion
+    }
+}
