@@ -1,5 +1,4 @@
 using System.Collections;
-using CalraVia.Core.Logging;
 using CalraVia.Core.Resources;
 using CalraVia.Core.Utils;
 using CalraVia.SVM.Model;
@@ -18,7 +17,7 @@ namespace CalraVia.SVM.Localization
 
         internal static TxtResourceManager CallerResourceManager { get; set; }
 
-        internal static TxtResourceManager SvmResourceManager { get; set; }
+        internal static TxtResourceManager SvmResourceManager { get; set; } = Resources.Messages;
 
         internal static Hashtable DeviceTypeResourceManagers { get; set; }
         

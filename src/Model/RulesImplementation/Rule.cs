@@ -23,6 +23,7 @@ namespace CalraVia.SVM.Model.RulesImplementation
         private const string _svmXMLDefaultmessagesInclusion = "SVM.Messages.Inclusion";
         private const string _svmXMLDefaultmessagesExclusion = "SVM.Messages.Exclusion";
         private const string _svmXMLDefaultmessagesMinimum = "SVM.Messages.Minimum";
+        private const string _svmXMLDefaultmessagesMaximum = "SVM.Messages.Maximum";
         private const string _svmXMLDefaultmessagesMinimumwithvalue = "SVM.Messages.MinimumWithValue";
         private const string _svmXMLDefaultmessagesMaximumwithvalue = "SVM.Messages.MaximumWithValue";
         private const string _svmXMLDefaultmessagesDependency = "SVM.Messages.Dependency";
@@ -261,6 +262,7 @@ namespace CalraVia.SVM.Model.RulesImplementation
                 case RuleType.InverseDependency: return _svmXMLDefaultmessagesInversedependency;
                 case RuleType.MaximumWithValue: return _svmXMLDefaultmessagesMaximumwithvalue;
                 case RuleType.Minimum: return _svmXMLDefaultmessagesMinimum;
+                case RuleType.Maximum: return _svmXMLDefaultmessagesMaximum;
                 case RuleType.MinimumWithValue: return _svmXMLDefaultmessagesMinimumwithvalue;
                 case RuleType.NetMask: return _svmXMLDefaultmessagesNetmask;
                 case RuleType.NotExistOnValue: return _svmXMLDefaultmessagesNotexistonvalue;
@@ -356,6 +358,52 @@ namespace CalraVia.SVM.Model.RulesImplementation
             if (WrongLeaf != null)
                 return WrongLeaf.Leaf;
             return nodeIntentifier.Leaf;
+        }
+
+        /// <summary>
+        /// returns the named subnode of the rule node; a missing one throws a BTException
+        /// </summary>
+        protected XmlNode GetMandatorySubnode(XmlNode node, string name)
+        {
+            XmlNode subnode = node.SelectSingleNode(name);
+            if (subnode == null)
+                throw new BTException(string.Format("The subnode {0} is mandatory for {1} rule", name, _type));
+            return subnode;
+        }
+
+        /// <summary>
+        /// builds a finding of this rule on the given leaf, its message formatted with args
+        /// </summary>
+        protected ValidityItem CreateValidityItem(NodesIdentifier leaf, string itemId, string absolutePath, params string[] args)
+        {
+            var vi = new ValidityItem();
+            vi.Severity = GetSeverity();
+            vi.ItemValidityDescription = GetErrorMessage(args);
+            vi.Leaf = GetWrongLeaf(leaf);
+            vi.DataSource = GetWrongLeafDataSource(leaf);
+            vi.RelativeLeaf = GetWrongLeafLeaf(leaf);
+            vi.ItemId = itemId;
+            vi.AbsolutePath = absolutePath;
+            return vi;
+        }
+
+        /// <summary>
+        /// reports each value of the leaf that isWrong selects; the message arguments are the leaf
+        /// description, the value found and then otherArgs
+        /// </summary>
+        protected ProjectValidity ReportWrongValues(XmlDocument doc, Hashtable htLeafDescription, NodesIdentifier leaf, Func<string, bool> isWrong, params string[] otherArgs)
+        {
+            var pv = new ProjectValidity();
+            string description = GetLeafDescription(htLeafDescription, GetWrongLeaf(leaf));
+            foreach (DynamicValidationInfos info in SVMUtility.RetrieveValues(doc, leaf))
+            {
+                if (!isWrong(info.Value))
+                    continue;
+                var args = new List<string> { description, info.Value };
+                args.AddRange(otherArgs);
+                pv.Add(CreateValidityItem(leaf, info.Id, info.XPath, args.ToArray()));
+            }
+            return pv;
         }
     }
 }
