@@ -1,7 +1,9 @@
 using System.Collections;
+using System.Globalization;
 using System.IO;
 using CalraVia.Core.Exceptions;
 using CalraVia.Core.Resources;
+using CalraVia.Core.Validation.ProjectsValidity;
 using CalraVia.SVM.Localization;
 using CalraVia.SVM.Model;
 using Xunit;
@@ -67,6 +69,33 @@ namespace CalraVia.SVM.Tests
                 Localize.ResetCurrentDeviceRM();
                 Localize.CallerResourceManager = null;
                 Localize.DeviceTypeResourceManagers = null;
+            }
+        }
+
+        [Fact]
+        public void NamesInAnyCaseAreReadAlikeUnderATurkishCulture()
+        {
+            // There "I" lowers to a dotless i and "i" uppers to a dotted I.
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("tr-TR");
+            try
+            {
+                var rule = @"<DYNAMICVALUEDEPENDENCY severity=""WARNING"">
+  <masterLeaf dataSource=""/project/interfaces"" leaf=""name"" idType=""ATTRIBUTE""/>
+  <slaveLeaf dataSource=""/project/buses"" leaf=""iface""/>{0}
+</DYNAMICVALUEDEPENDENCY>";
+                Assert.Equal(Severity.Warning, Assert.Single(RuleRunner.Run(string.Format(rule, ""), Project)).Severity);
+                Assert.Null(RuleRunner.Run(string.Format(rule, @"<control test=""EXIST"" leaf=""/project/missing""/>"), Project));
+
+                Assert.Single(RuleRunner.Run(@"<conditioneddynamicvalueconflict>
+  <masterLeaf dataSource=""/project/buses"" leaf=""iface""/>
+  <slaveLeaf dataSource=""/project/buses"" leaf=""iface""/>
+  <controlLeaf dataSource=""/project/buses"" leaf=""iface"" mode=""single"" compare=""differs"" value=""eth0""/>
+</conditioneddynamicvalueconflict>", Project));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
             }
         }
 

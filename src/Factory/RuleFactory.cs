@@ -78,7 +78,7 @@ namespace CalraVia.SVM.Factory
         {
             // Matching ignores case, so "Equality" and "EQUALITY" both select EqualityRule; a null
             // ruleName throws here before any match.
-            switch (ruleName.ToLower())
+            switch (ruleName.ToLowerInvariant())
             {
                 // Equality Rules
                 case _svmXMLRulesEquality:  // Equality

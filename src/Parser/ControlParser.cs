@@ -64,7 +64,7 @@ namespace CalraVia.SVM.Parser
                     BaseControl c = null;
                     // The test name is matched without regard to case. An unknown test adds no
                     // control and raises no error.
-                    switch (test.ToLower())
+                    switch (test.ToLowerInvariant())
                     {
                         case _existRuleName:
                             c = new ExistControl(leaf, not);

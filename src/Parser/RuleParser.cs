@@ -24,7 +24,7 @@ namespace CalraVia.SVM.Parser
         /// </summary>
         internal static Severity ParseSeverity(string severity)
         {
-            switch (severity.Trim().ToLower())
+            switch (severity.Trim().ToLowerInvariant())
             {
                 case "error":
                     return Severity.Error;

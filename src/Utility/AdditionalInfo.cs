@@ -47,7 +47,7 @@ namespace CalraVia.SVM.Utility
         {
             // Matching ignores case and surrounding whitespace. Anything other than "attribute" or
             // "subnode" throws.
-            switch (s.ToLower().Trim())
+            switch (s.ToLowerInvariant().Trim())
             {
                 case _attribute:
                     return AdditionalInfoType.Attribute;

@@ -67,7 +67,7 @@ namespace CalraVia.SVM.Utility {
                     _mode = value;
                 }
                 else {
-                    _mode = value.ToUpper();
+                    _mode = value.ToUpperInvariant();
                 }
             }
         }
@@ -81,7 +81,7 @@ namespace CalraVia.SVM.Utility {
                     _operator = value;
                 }
                 else {
-                    _operator = value.ToUpper();
+                    _operator = value.ToUpperInvariant();
                 }
             }
         }
@@ -95,7 +95,7 @@ namespace CalraVia.SVM.Utility {
                     _compare = value;
                 }
                 else {
-                    _compare = value.ToUpper();
+                    _compare = value.ToUpperInvariant();
                 }
             }
         }
@@ -161,7 +161,7 @@ namespace CalraVia.SVM.Utility {
             bool isNumeric = actualValueismum && valueisNum;
 
             if (isNumeric) {
-                switch (Compare.ToUpper()) {
+                switch (Compare.ToUpperInvariant()) {
                     case Compare_Equal:
                         return (actualValueNum == valueNum);
                     case Compare_NotEqual:
@@ -181,7 +181,7 @@ namespace CalraVia.SVM.Utility {
             else {
                 // Non-numeric values support only EQUALS and DIFFERS. MAJOR and MINOR on text
                 // throw.
-                switch (Compare.ToUpper()) {
+                switch (Compare.ToUpperInvariant()) {
                     case Compare_Equal:
                         // Null and empty count as the same. An empty actual value equals only an
                         // empty or null Value.
