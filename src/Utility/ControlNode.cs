@@ -153,12 +153,12 @@ namespace CalraVia.SVM.Utility {
             int actualValueNum;
             // The comparison is numeric only when both sides parse as int. For example, "10" MAJOR
             // "9" is true, whereas string ordering would say otherwise.
-            bool actualValueismum = int.TryParse(actualValue, out actualValueNum);
+            bool actualValueIsNum = int.TryParse(actualValue, out actualValueNum);
 
             int valueNum;
-            bool valueisNum = int.TryParse(Value, out valueNum);
+            bool valueIsNum = int.TryParse(Value, out valueNum);
 
-            bool isNumeric = actualValueismum && valueisNum;
+            bool isNumeric = actualValueIsNum && valueIsNum;
 
             if (isNumeric) {
                 switch (Compare.ToUpperInvariant()) {

@@ -35,7 +35,7 @@ namespace CalraVia.SVM.Utility {
                 return(infos);
             }
             else {
-                IEnumerable<DynamicValidationInfos> v = infos.Where(ntt => (id).Equals(ntt.Id));
+                IEnumerable<DynamicValidationInfos> v = infos.Where(info => (id).Equals(info.Id));
                 return v.ToList();
             }
         }
@@ -58,7 +58,7 @@ namespace CalraVia.SVM.Utility {
                 }
             }
             else {
-                IEnumerable<DynamicValidationInfos> v = infos.Where(ntt => (id).Equals(ntt.Id));
+                IEnumerable<DynamicValidationInfos> v = infos.Where(info => (id).Equals(info.Id));
                 List<DynamicValidationInfos> r = v.ToList();
                 if ((r == null) || (r.Count != 1)) {
                     return (null);

@@ -42,12 +42,12 @@ namespace CalraVia.SVM.Model.Controls
                 return false;
 
             bool readCheck = true;
-            var teorNodesEnumerator = elTest.GetEnumerator();
-            while (teorNodesEnumerator.MoveNext())
+            var elementsEnumerator = elTest.GetEnumerator();
+            while (elementsEnumerator.MoveNext())
             {
                 // All matched elements must pass; one failure makes the control false, and &&
                 // skips the remaining checks.
-                readCheck = readCheck && (SpecificCheckControl(teorNodesEnumerator.Current));
+                readCheck = readCheck && (SpecificCheckControl(elementsEnumerator.Current));
             }
             return readCheck;
         }

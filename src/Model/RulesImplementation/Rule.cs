@@ -346,18 +346,18 @@ namespace CalraVia.SVM.Model.RulesImplementation
             return WrongLeaf.GetWrongLeaf();
         }
 
-        protected string GetWrongLeafDataSource(NodesIdentifier nodeIntentifier)
+        protected string GetWrongLeafDataSource(NodesIdentifier nodeIdentifier)
         {
             if (WrongLeaf != null)
                 return WrongLeaf.DataSource;
-            return  nodeIntentifier.DataSource;
+            return  nodeIdentifier.DataSource;
         }
 
-        protected string GetWrongLeafLeaf(NodesIdentifier nodeIntentifier)
+        protected string GetWrongLeafLeaf(NodesIdentifier nodeIdentifier)
         {
             if (WrongLeaf != null)
                 return WrongLeaf.Leaf;
-            return nodeIntentifier.Leaf;
+            return nodeIdentifier.Leaf;
         }
 
         /// <summary>
