@@ -34,17 +34,17 @@ namespace CalraVia.SVM.Model.RulesImplementation.ValueDependencyRules
             {
                 _slave = RuleParser.ParseNodeIdentifier(node.SelectSingleNode("slaveLeaf"));
                 _master = RuleParser.ParseNodeIdentifier(node.SelectSingleNode("masterLeaf"));
-                var tmpNode = node.SelectSingleNode("slaveLeafValue");
+                var slaveValueNode = node.SelectSingleNode("slaveLeafValue");
                 // Both value subnodes are mandatory. A missing subnode raises a BTException naming
                 // it.
-                if (tmpNode == null)
+                if (slaveValueNode == null)
                     throw new BTException(string.Format("The subnode {0} is mandatory for {1} rule", "slaveLeafValue", rtype));
-                var node2 = node.SelectSingleNode("masterLeafValue");
-                if (node2 == null)
+                var masterValueNode = node.SelectSingleNode("masterLeafValue");
+                if (masterValueNode == null)
                     throw new BTException(string.Format("The subnode {0} is mandatory for {1} rule", "masterLeafValue", rtype));
 
-                _slaveLeafValue = tmpNode.InnerText;
-                _masterLeafValue = node2.InnerText;
+                _slaveLeafValue = slaveValueNode.InnerText;
+                _masterLeafValue = masterValueNode.InnerText;
             }
             catch (System.Exception e)
             {
@@ -61,15 +61,15 @@ namespace CalraVia.SVM.Model.RulesImplementation.ValueDependencyRules
         internal override ProjectValidity Validate(XmlDocument doc, Hashtable htLeafDescription)
         {
             var pv = new ProjectValidity();
-            var slvals = SVMUtility.RetrieveValues(doc, _slave);
-            var mavals = SVMUtility.RetrieveValues(doc, _master);
+            var slaveValues = SVMUtility.RetrieveValues(doc, _slave);
+            var masterValues = SVMUtility.RetrieveValues(doc, _master);
 
-            foreach (var n in mavals)
+            foreach (var n in masterValues)
             {
                 // Master values are compared with ordinal, case-sensitive equality.
                 if (n.Value.Equals(_masterLeafValue))
                 {
-                    var infoExist = ValueDependencyRuleBase.ExistInfoWithIDAndValue(slvals, n.Id, _slaveLeafValue);
+                    var infoExist = ValueDependencyRuleBase.ExistInfoWithIDAndValue(slaveValues, n.Id, _slaveLeafValue);
                     // The base Check always returns true, so this class never reports anything
                     // unless a subclass overrides Check.
                     if (!Check(infoExist))

@@ -67,11 +67,11 @@ namespace CalraVia.SVM.Model.RulesImplementation.ValueDependencyRules.Conditione
 			var targetValueConditioned = SVMUtility.RetrieveValuesConditioned(doc, _target, conditionedItemsToEvaluate);
 
 			var wrongValues = new List<DynamicValidationInfos>();
-			foreach (var sdvi in sourceValueConditioned)
+			foreach (var sourceInfo in sourceValueConditioned)
 			{
-				// Source and target values are paired by item Id. If no target has that Id, dvi is
-				// null and the next access throws.
-				var dvi = targetValueConditioned.FirstOrDefault(d => d.Id == sdvi.Id);
+				// Source and target values are paired by item Id. If no target has that Id,
+				// targetInfo is null and the next access throws.
+				var targetInfo = targetValueConditioned.FirstOrDefault(d => d.Id == sourceInfo.Id);
 
 				switch (dynamicValueRuleType)
 				{
@@ -79,23 +79,23 @@ namespace CalraVia.SVM.Model.RulesImplementation.ValueDependencyRules.Conditione
 						// A conflict is reported when the values are equal, and a dependency when
 						// they differ. Either way the target's Id, value and path go into the
 						// report.
-						if (dvi.Value == sdvi.Value)
-							wrongValues.Add(new DynamicValidationInfos(dvi.Id, dvi.Value, dvi.XPath));
+						if (targetInfo.Value == sourceInfo.Value)
+							wrongValues.Add(new DynamicValidationInfos(targetInfo.Id, targetInfo.Value, targetInfo.XPath));
 						break;
 					case DynamicValueRuleType.DynamicValueDependency:
-						if (dvi.Value != sdvi.Value)
-							wrongValues.Add(new DynamicValidationInfos(dvi.Id, dvi.Value, dvi.XPath));
+						if (targetInfo.Value != sourceInfo.Value)
+							wrongValues.Add(new DynamicValidationInfos(targetInfo.Id, targetInfo.Value, targetInfo.XPath));
 						break;
 				}
 			}
 			foreach (var info in wrongValues)
 			{
-				var tt = GetWrongLeaf(_target);
+				var wrongLeaf = GetWrongLeaf(_target);
 				var vi = new ValidityItem();
 				vi.Severity = GetSeverity();
 				// The message arguments are the wrong target value, the target leaf description
 				// and the source value for the same Id.
-				var args = new string[] { info.Value, GetLeafDescription(htLeafDescription, tt), sourceValueConditioned.FirstOrDefault(d => d.Id == info.Id).Value };
+				var args = new string[] { info.Value, GetLeafDescription(htLeafDescription, wrongLeaf), sourceValueConditioned.FirstOrDefault(d => d.Id == info.Id).Value };
 				vi.ItemValidityDescription = GetErrorMessage(args);
 				vi.DataSource = GetWrongLeafDataSource(_target);
 				vi.RelativeLeaf = GetWrongLeafLeaf(_target);

@@ -71,19 +71,19 @@ namespace CalraVia.SVM.Model.RulesImplementation.ValueDependencyRules.DynamicVal
 
             if (result != null)
             {
-                foreach (var vi in result)
+                foreach (var info in result)
                 {
-                    var tt = GetWrongLeaf(_target);
-                    var vui = new ValidityItem();
-                    vui.Severity = GetSeverity();
-                    var args = new string[] { vi.Value, GetLeafDescription(htLeafDescription, tt), interfacesToDescription };
-                    vui.ItemValidityDescription = GetErrorMessage(args);
-                    vui.DataSource = GetWrongLeafDataSource(_target);
-                    vui.RelativeLeaf = GetWrongLeafLeaf(_target);
-                    vui.ItemId = vi.Id;
-                    vui.Leaf = GetWrongLeaf(_target);
-                    vui.AbsolutePath = vi.XPath;
-                    pv.Add(vui);
+                    var wrongLeaf = GetWrongLeaf(_target);
+                    var vi = new ValidityItem();
+                    vi.Severity = GetSeverity();
+                    var args = new string[] { info.Value, GetLeafDescription(htLeafDescription, wrongLeaf), interfacesToDescription };
+                    vi.ItemValidityDescription = GetErrorMessage(args);
+                    vi.DataSource = GetWrongLeafDataSource(_target);
+                    vi.RelativeLeaf = GetWrongLeafLeaf(_target);
+                    vi.ItemId = info.Id;
+                    vi.Leaf = GetWrongLeaf(_target);
+                    vi.AbsolutePath = info.XPath;
+                    pv.Add(vi);
                 }
             }
 
