@@ -27,7 +27,7 @@ namespace CalraVia.SVM.Parser
 
         internal static RuleControls ParseControls(XmlNode ruleNode)
         {
-            var rulecontrols = new CalraVia.SVM.Model.Controls.RuleControls();
+            var rulecontrols = new RuleControls();
 
             // A missing rule node, or one with no controls, gives an empty set of controls, not an
             // error.

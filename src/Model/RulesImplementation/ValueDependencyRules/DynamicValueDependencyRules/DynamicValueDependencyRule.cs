@@ -37,8 +37,6 @@ namespace CalraVia.SVM.Model.RulesImplementation.ValueDependencyRules.DynamicVal
         {
         }
 
-        #region IRules Members
-
         /// <summary>
         /// Validate the comparison between two values
         /// </summary>
@@ -89,7 +87,5 @@ namespace CalraVia.SVM.Model.RulesImplementation.ValueDependencyRules.DynamicVal
 
             return pv;
         }
-
-        #endregion
     }
 }
